@@ -23,7 +23,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         private ILogger _logger;
         private UINotifications Notification;
 
-        FileOperationWrapper _fileOperationWrapper;
+        FileOperationWrapper _fileOperationWrapper = new FileOperationWrapper();
 
         public FileOperationWrapper FileOperations { get { return _fileOperationWrapper; } set { _fileOperationWrapper = value; } }
 
@@ -69,7 +69,34 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         {
             try
             {
-                return 0;
+                string[] args = Environment.GetCommandLineArgs();
+                string argument = args.Length > 2 ? args[2] : null;
+                switch (args.Length > 1 ? args[1] : null)
+                {
+                    case "LMX_GetCounts":
+                        int counts;
+                        CommandLineStatusEnum status = GetCounts(argument, out counts);
+                        if (status == CommandLineStatusEnum.RESULT_SUCCESS)
+                            Console.WriteLine(counts);
+                        return (int)status;
+                    case "LMX_DecrementCount":
+                        return (int)DecrementCount(argument);
+                    case "LMX_MigrateLicenses":
+                        return (int)MigrateLicenses(argument);
+                    case "LMX_SendMachineInfo":
+                        return (int)CommandLineStatusUtil.MapLCMStatusToCLIStatus(SendMachineInfo());
+                    case "LMX_CheckExpirationMessage":
+                        if (CheckExpirationMessage())
+                            DeleteExpirationMessage();
+                        return (int)CommandLineStatusEnum.RESULT_SUCCESS;
+                    case "LMX_LicenseMaintenanceOperations":
+                        return (int)LicenseMaintenanceOperations();
+                    case "LMX_SetFileDataDayBefore":
+                        SetFileDataDayBefore();
+                        return (int)CommandLineStatusEnum.RESULT_SUCCESS;
+                    default:
+                        return (int)CommandLineStatusEnum.RESULT_ERROR;
+                }
             }
             catch
             {

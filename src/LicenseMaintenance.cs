@@ -1,6 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using Torlalor.LicenseConfigurationTool.LCTObjects;
-using LCTModelWrapper;
+using Torlalor.LicenseConfigurationTool.LCTModelWrapper;
 
 namespace Torlalor.LicenseConfigurationTool.CommandLine
 {
@@ -8,22 +9,23 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
     {
         private ActivityLogger.ILogger logger;
         private string toolUsingLicenseMaintenance;
+        private IModel toolModel;
 
         public LicenseMaintenance(string toolName, ActivityLogger.ILogger logger)
         {
-            // The model is fetched before any field is assigned, so an override sees uninitialised
-            // fields; the result is not kept.
-            IModel model = GetModelForTool(toolName);
-
             toolUsingLicenseMaintenance = toolName;
             this.logger = logger;
+
+            // The fields are assigned first, so an override sees them.
+            toolModel = GetModelForTool(toolName);
         }
         /// <summary>
-        /// Always reports success and leaves the status unchanged.
+        /// Repairs each broken license of the tool's model; false, with the failure in retStatus,
+        /// when any stays broken.
         /// </summary>
         public bool PerformLicenseMaintenance(ref LCMStatusEnum retStatus)
         {
-            return true;
+            return PerformLicenseMaintenance(toolUsingLicenseMaintenance, toolModel, toolModel.GetActiveLicenses(0), ref retStatus);
         }
         private void LogMessage(string messageKey, string symbolValue, int severityValue)
         {
@@ -31,14 +33,25 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         }
         private bool PerformLicenseMaintenance(string model, LCTModelWrapper.IModel toolModel , IEnumerable<FulfillmentInformationObject> fulfillmentInformationForAllDelivery, ref LCMStatusEnum retStatus)
         {
-            return true;
+            bool repaired = true;
+            foreach (FulfillmentInformationObject license in fulfillmentInformationForAllDelivery.Where(license => !license.IsOK()))
+            {
+                LCMStatusEnum status = LicensingManager.Instance.RepairLocalLicenses(license.FulfillmentId, 0);
+                if (status != LCMStatusEnum.LMX_SUCCESS)
+                {
+                    LogMessage(nameof(Properties.Resources.clui_repairFailedFileId), license.FulfillmentId, (int)ActivityLogger.Severity.Error);
+                    retStatus = status;
+                    repaired = false;
+                }
+            }
+            return repaired;
         }
         /// <summary>
-        /// Derived classes supply the model for a tool; this implementation always returns null.
+        /// Derived classes may supply another model for a tool; this one gives the program's model.
         /// </summary>
         protected virtual IModel GetModelForTool(string toolName)
         {
-            return null;
+            return new LCTModel();
         }
     }
 }

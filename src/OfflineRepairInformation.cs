@@ -1,5 +1,5 @@
 using Torlalor.LicenseConfigurationTool.LCTObjects;
-using LCTModelWrapper;
+using Torlalor.LicenseConfigurationTool.LCTModelWrapper;
 
 namespace Torlalor.LicenseConfigurationTool.CommandLine
 {

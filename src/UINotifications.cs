@@ -11,17 +11,15 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         private BackgroundDelegate callback;
         private ResourceManager resManager;
         private UserInterface.ProgressDialog progress;
-        private ActivityLogger.LctActivityLogger logger;
+        private ActivityLogger.ILogger logger;
 
         public UINotifications()
         {
         }
-        /// <summary>
-        /// The logger argument is not stored; only the parameterless constructor runs.
-        /// </summary>
         public UINotifications(ActivityLogger.ILogger logger)
                : this()
         {
+            this.logger = logger;
         }
         /// <summary>
         /// The default value has a null path and the zero repair operation, which is what the base
