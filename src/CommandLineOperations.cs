@@ -100,7 +100,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
             }
             catch
             {
-                return 1;
+                return (int)CommandLineStatusEnum.RESULT_ERROR;
             }
         }
 
@@ -123,7 +123,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         /// <param name="countType">count type</param>
         /// <param name="timeout">Time out value</param>
         /// <returns>returns CommandLineStatusEnum</returns>
-        public CommandLineStatusEnum DecrementCount(string countType, uint timeout = (uint)0)
+        public CommandLineStatusEnum DecrementCount(string countType, uint timeout = 0)
         {
             LCMStatusEnum lcm;
             if (!string.IsNullOrEmpty(countType))
@@ -171,7 +171,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         /// <param name="counts">returns current no of licenses</param>
         /// <param name="timeout">Time out value</param>
         /// <returns>returns CommandLineStatusEnum</returns>
-        public CommandLineStatusEnum GetCounts(string countType, out int counts, uint timeout = (uint)0)
+        public CommandLineStatusEnum GetCounts(string countType, out int counts, uint timeout = 0)
         {
             counts = 0;
             if (!string.IsNullOrEmpty(countType))
@@ -218,7 +218,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         /// </param>
         /// <param name="timeout">Time out value</param>
         /// <returns>returns CommandLineStatusEnum</returns>
-        public CommandLineStatusEnum MigrateLicenses(string migrationFilePath, uint timeout = (uint)0)
+        public CommandLineStatusEnum MigrateLicenses(string migrationFilePath, uint timeout = 0)
         {
             /// store migratation file data
             string MigrationFileData;
@@ -278,7 +278,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
                 ///If the user accepts we process otherwise return and continue the loop.
                 if (licensesToRevalidate.Count > 0)
                 {
-                    LCMStatusEnum result = LicensingManager.Instance.RevalidateLicenses(licensesToRevalidate as List<FulfillmentInformationObject>);
+                    LCMStatusEnum result = LicensingManager.Instance.RevalidateLicenses(licensesToRevalidate);
 
                     // Revalidation counts as a repair attempt so the active list is refetched
                     // below.
@@ -314,7 +314,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
                     return LCMStatusEnum.LM_NO_INTERNET;
                 case LCMStatusEnum.LMX_SUCCESS:
                     /// Send machine information to the license server
-                    status = LicensingManager.Instance.SendMachineInfo((uint)0, IsServer);
+                    status = LicensingManager.Instance.SendMachineInfo(0, IsServer);
                     ///Status is "Licenses fulfilled successfully"
                     return status;
                 default:
@@ -548,7 +548,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
             MessageBoxResult rr;
             // The busy flag is set before the dialog and is not cleared here.
             GlobalSettings.Settings.messageBusy = true;
-            rr = MessageBoxWrapper.ShowMessageBox(owner, message, title, buttons, icon, MessageBoxResult.OK, (UIElement)null);
+            rr = MessageBoxWrapper.ShowMessageBox(owner, message, title, buttons, icon, MessageBoxResult.OK, null);
 
             return rr;
         }
