@@ -111,8 +111,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         /// <returns>sorted list of licenses</returns>
         private static List<FulfillmentInformationObject> SortQuantity(IList<FulfillmentInformationObject> licenses)
         {
-            var activeLicensesList = licenses.OrderByDescending(license => license.CurrentQuantity).ToList();
-            return activeLicensesList;
+            return licenses.OrderByDescending(license => license.CurrentQuantity).ToList();
         }
 
         /// <summary>
@@ -297,7 +296,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
             {
                 IList<FulfillmentInformationObject> notRepairedLicensesList;
 
-                var repairStatus = GetActiveLicensesAvailable(out notRepairedLicensesList);
+                GetActiveLicensesAvailable(out notRepairedLicensesList);
                 if (activeLicenses.Count != notRepairedLicensesList.Count)
                 {
                     Notification.LogBackgroundInformational("Successfully repaired broken license files");
@@ -353,7 +352,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
             {
                 // The user is shown the broken licenses before the repair runs; the repair status
                 // and per-license results are not used by the caller.
-                var repairStatus = RepairBrokenLicenses(activeLicenses.Where(license => license.IsOK() == false).ToList(), Notification, out IList<UpdateLicensesInformationObject> _);
+                RepairBrokenLicenses(activeLicenses.Where(license => license.IsOK() == false).ToList(), Notification, out IList<UpdateLicensesInformationObject> _);
 
                 repairAttempted = true;
             }
@@ -370,9 +369,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         {
             // A license expiring on or before today plus the warning window is selected; with a
             // window of 30 days, a license expiring 29 days from today is included.
-            var filteredLicenses = activeLicenses.Where(license => license.ExpirationDate <= DateTime.Now.Date.AddDays(License.DaysToWarnForExpiry)).ToList();
-
-            return filteredLicenses;
+            return activeLicenses.Where(license => license.ExpirationDate <= DateTime.Now.Date.AddDays(License.DaysToWarnForExpiry)).ToList();
         }
 
         /// <summary>
@@ -462,7 +459,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
 
             // The dialog result is not used; the repair proceeds whether the user chooses OK or
             // Cancel.
-            MessageBoxResult result = ShowLctMessageBox(null, message, Properties.Resources.clui_titleInvalidLicensesDetected, MessageBoxButton.OKCancel, MessageBoxImage.Error);
+            ShowLctMessageBox(null, message, Properties.Resources.clui_titleInvalidLicensesDetected, MessageBoxButton.OKCancel, MessageBoxImage.Error);
 
             LCMStatusEnum status;
             if (GlobalSettings.Settings.UseStatisticDataInMessages)
@@ -529,8 +526,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         /// <returns>status of the operation</returns>
         private LCMStatusEnum RepairLicense(string fulfillmentId, uint timeout = 0)
         {
-            var status = LicensingManager.Instance.RepairLocalLicenses(fulfillmentId, timeout);
-            return status;
+            return LicensingManager.Instance.RepairLocalLicenses(fulfillmentId, timeout);
         }
 
         /// <summary>
@@ -545,12 +541,9 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         protected internal virtual MessageBoxResult ShowLctMessageBox(Window owner, string message, string title, MessageBoxButton buttons, MessageBoxImage icon)
         {
             message = LCUCUtilities.AddDecoration(message);
-            MessageBoxResult rr;
             // The busy flag is set before the dialog and is not cleared here.
             GlobalSettings.Settings.messageBusy = true;
-            rr = MessageBoxWrapper.ShowMessageBox(owner, message, title, buttons, icon, MessageBoxResult.OK, null);
-
-            return rr;
+            return MessageBoxWrapper.ShowMessageBox(owner, message, title, buttons, icon, MessageBoxResult.OK, null);
         }
 
         /// <summary>
