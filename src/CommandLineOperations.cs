@@ -175,19 +175,19 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
             counts = 0;
             if (!string.IsNullOrEmpty(countType))
             {
-                string[] countsout;
+                string[] featureInformation;
                 LCMStatusEnum lcmStatus;
                 string featureQuery;
                 // The query uses the identifier without its first and last character, as
                 // DecrementCount does, so both methods must receive countType in the same wrapped
                 // form.
                 featureQuery = ":LICIDENT=" + countType.Substring(1, countType.Length - 2);
-                lcmStatus = LicensingManager.Instance.GetFeatureInformation(featureQuery, out countsout, timeout);
+                lcmStatus = LicensingManager.Instance.GetFeatureInformation(featureQuery, out featureInformation, timeout);
                 if (lcmStatus == LCMStatusEnum.LMX_SUCCESS)
                 {
                     // The quantity is read from the third field of the feature information; if it
                     // does not parse, counts stays 0 and success is still returned.
-                    int.TryParse(countsout[2], out counts);
+                    int.TryParse(featureInformation[2], out counts);
                     return CommandLineStatusEnum.RESULT_SUCCESS;
                 }
                 else if (lcmStatus == LCMStatusEnum.LM_LICENSE_NOT_FOUND)
@@ -220,12 +220,12 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         public CommandLineStatusEnum MigrateLicenses(string migrationFilePath, uint timeout = 0)
         {
             /// store migratation file data
-            string MigrationFileData;
+            string migrationFileData;
             // The argument is read as a file path when such a file exists, otherwise it is taken
             // as the data itself; either way only the first CRLF-separated line is used.
             string[] fileData = FileOperations.FileExists(migrationFilePath) == true ? FileOperations.ReadLine(migrationFilePath).Split(new string[] { "\r\n" }, StringSplitOptions.None)
                  : migrationFilePath.Split(new string[] { "\r\n" }, StringSplitOptions.None);
-            MigrationFileData = fileData[0];
+            migrationFileData = fileData[0];
 
             ///Delete unused license files
             _lctModel.DecrementLicenses(false);
@@ -235,7 +235,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
             /// This also gets the status of transfer tokens and adds them to log 
             /// and also send them to UI 
 
-            return _lctModel.SendTokensToLicenseService(MigrationFileData, string.Empty);
+            return _lctModel.SendTokensToLicenseService(migrationFileData, string.Empty);
         }
 
         /// <summary>
@@ -401,10 +401,10 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
                     var productsName = _lctModel.ExpiringLicensesName;
 
                     /// Get the earliest expiry date from the list
-                    var GetMinDate = _lctModel.ExpiringLicenseMessageslist.Min(m => m.ExpiryDate)
+                    var earliestExpiryDate = _lctModel.ExpiringLicenseMessageslist.Min(m => m.ExpiryDate)
                                                 .Date.ToString(License.InformationDateFormat, System.Globalization.CultureInfo.InvariantCulture);
 
-                    string message = LicensingManager.Instance.FormatString(_lctModel.LastExpirationMessage.Message, productsName, GetMinDate);
+                    string message = LicensingManager.Instance.FormatString(_lctModel.LastExpirationMessage.Message, productsName, earliestExpiryDate);
 
                     Notification.LogBackgroundError(message);
                 }
@@ -612,18 +612,18 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
             string evalCountsFilePath = Path.Combine(GlobalSettings.Settings.usageDBPath, GlobalSettings.Settings.evalCountsFile);
             if (File.Exists(evalCountsFilePath))
             {
-                var _evalfilerecords = File.ReadAllLines(evalCountsFilePath);
+                var evalFileRecords = File.ReadAllLines(evalCountsFilePath);
 
                 // Only the first line of the eval counts file is copied, and only when it is not
                 // blank.
-                string _evalfiledate = _evalfilerecords.Length > 0 ? _evalfilerecords[0] : null;
+                string evalFileDate = evalFileRecords.Length > 0 ? evalFileRecords[0] : null;
 
-                if (!string.IsNullOrWhiteSpace(_evalfiledate))
+                if (!string.IsNullOrWhiteSpace(evalFileDate))
                 {
                     // This replaces any file operation wrapper set through FileOperations.
                     _fileOperationWrapper = new FileOperationWrapper();
                     _fileOperationWrapper.WriteLine(Path.Combine(GlobalSettings.Settings.evalDatePath,
-                                                               GlobalSettings.Settings.evalDateFile), _evalfiledate);
+                                                               GlobalSettings.Settings.evalDateFile), evalFileDate);
                 }
             }
         }

@@ -31,7 +31,7 @@ namespace Torlalor.LicenseConfigurationTool.CommandLine
         {
             logger.LogMessage(messageKey, severityValue, symbolValue);
         }
-        private bool PerformLicenseMaintenance(string model, IModel toolModel, IEnumerable<FulfillmentInformationObject> fulfillmentInformationForAllDelivery, ref LCMStatusEnum retStatus)
+        private bool PerformLicenseMaintenance(string toolName, IModel toolModel, IEnumerable<FulfillmentInformationObject> fulfillmentInformationForAllDelivery, ref LCMStatusEnum retStatus)
         {
             bool repaired = true;
             foreach (FulfillmentInformationObject license in fulfillmentInformationForAllDelivery.Where(license => !license.IsOK()))
